@@ -541,7 +541,7 @@ public static class Program{
 	}
     private static int GetLineNum(int pos){
 		int line = 1;
-		for(int a = 0; a <= pos; a = a + 1){
+		for(int a = 0; a < pos; a = a + 1){
 			if(Program.Code.Substring(a, 1) == sys.sys.Char(10)){
 				line = line + 1;
 			};
@@ -688,7 +688,7 @@ public static class Program{
 		}
 		Program.Tokens = Program.Tokens.Push(new Token("EOF", "---", 0));
 	}
-    private static void main(){
+    private static void Main(){
 		Program.Pointer = 0;
 		Program.Tokens = new Token[0];
 		Program.Statements = new Statement[0];
