@@ -119,7 +119,7 @@ public static class Program{
 	}
     private static string LexComment(){
 		Program.Step(1);
-		while(Program.Current() != sys.sys.Char(10)){
+		while(!Program.EOF() && Program.Current() != sys.sys.Char(10)){
 			Program.Step(1);
 			if(Program.EOF()){
 				return "";
@@ -292,7 +292,7 @@ public static class Program{
 		if(Program.Cur().Type == "falsekw"){
 			return new Expression("bool", Program.Consume("falsekw").Value == "true", null, null);
 		};
-		if((Program.Cur().Type == "identifier") & (Program.Pek(1).Type == "openparenthesis")){
+		if((Program.Cur().Type == "identifier") && (Program.Pek(1).Type == "openparenthesis")){
 			return new Expression("call", Program.ParseCall(true), null, null);
 		};
 		if(Program.Cur().Type == "identifier"){
@@ -382,11 +382,17 @@ public static class Program{
 		};
 		if(stmt.Name == "block"){
 			for(int a = 0; a < args.Length; a = a + 1){
-				Program.EvaluateStatment((BoundStatement)args[a], fn, @params);
+				object value = Program.EvaluateStatment((BoundStatement)args[a], fn, @params);
+				if(value != null){
+					return value;
+				};
 			};
 		} else if(stmt.Name == "loop"){
 			for(int b = System.Convert.ToInt32(Program.EvaluateExpression((BoundExpression)args[0], @params)), c = 0; c < b; c = c + 1){
-				Program.EvaluateStatment((BoundStatement)args[1], fn, @params);
+				object value = Program.EvaluateStatment((BoundStatement)args[1], fn, @params);
+				if(value != null){
+					return value;
+				};
 			};
 		};
 		return null;

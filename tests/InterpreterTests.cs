@@ -49,6 +49,7 @@ public class InterpreterTests {
         }
         Assert.Equal(74, lexed.Split('\n').Length);
         Assert.DoesNotContain("whitespace", lexed);
+        Assert.EndsWith("Binder Output:\n", Run("func main(): main {\n  return true;\n}\n#"));
     }
 
     [Fact]
@@ -126,6 +127,22 @@ public class InterpreterTests {
         Assert.DoesNotContain("[!]", output);
     }
 
+    [Fact]
+    public void ReturnInsideALoopEndsTheFunction() {
+        Assert.EndsWith("Binder Output:\nfound\n", Run("""
+            func first(word: string): string {
+              loop(2) {
+                return word;
+              }
+              return "none";
+            }
+            func main(): main {
+              print(first("found"));
+              return true;
+            }
+            """));
+    }
+
     [Theory]
     [InlineData("func main(): main {\n  print(\"a\") @\n}\n", "[!] Unkown Symbol! Got: @ [Line: 2]")]
     [InlineData("func main(): main {\n  print(\"a\")\n}\n", "[!] Exprected Token semicolon but got: closebrace [Line: 3]")]
@@ -136,6 +153,7 @@ public class InterpreterTests {
     [InlineData("func main(): main {\n  return 1;\n}\n", "[!] Return type doesnt match type of Function!")]
     [InlineData("func f(): void {\n  return;\n}\n", "[!] File doesnt have Main Function!")]
     [InlineData("func main(): main {\n  print(\"open);\n}\n", "[!] Unterminated string literal! [Line: 4]")]
+    [InlineData("func main(): main {\n  return", "[!] Exprected Token semicolon but got: EOF [Line: 1]")]
     public void MistakesAreReported(string source, string message) {
         Assert.EndsWith("\n" + message + "\n", Run(source));
     }
