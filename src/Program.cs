@@ -246,13 +246,13 @@ public static class Program{
 		return false;
 	}
     private static Token Cur(){
-		return Program.Pek(0);
+		return Program.PeekToken(0);
 	}
     private static Token Consume(string name){
 		Program.Skip();
 		if(Program.Cur().Type == name){
 			Program.Step(1);
-			return Program.Pek(-1);
+			return Program.PeekToken(-1);
 		};
 		sys.sys.Print("[!] Exprected Token " + name + " but got: " + Program.Cur().Type + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
 		System.Environment.Exit(0);
@@ -292,7 +292,7 @@ public static class Program{
 		if(Program.Cur().Type == "falsekw"){
 			return new Expression("bool", Program.Consume("falsekw").Value == "true", null, null);
 		};
-		if((Program.Cur().Type == "identifier") && (Program.Pek(1).Type == "openparenthesis")){
+		if((Program.Cur().Type == "identifier") && (Program.PeekToken(1).Type == "openparenthesis")){
 			return new Expression("call", Program.ParseCall(true), null, null);
 		};
 		if(Program.Cur().Type == "identifier"){
@@ -345,7 +345,7 @@ public static class Program{
 		};
 		return new Statement("params", args, types);
 	}
-    private static Token Pek(int offset){
+    private static Token PeekToken(int offset){
 		return Program.Tokens[Program.Pointer + offset];
 	}
     private static string LexKeyword(){
@@ -434,7 +434,7 @@ public static class Program{
 	}
     private static Statement ParseStatement(){
             Program.Skip();
-			if((Program.Cur().Type == "identifier") & (Program.Pek(1).Type == "openparenthesis")){
+			if((Program.Cur().Type == "identifier") & (Program.PeekToken(1).Type == "openparenthesis")){
 				return Program.ParseCall(false);
 			}else if (Program.Cur().Type == "returnkw"){
 			    return Program.ParseReturn();
