@@ -366,7 +366,7 @@ public static class Program{
 		System.Environment.Exit(0);
 		return -1;
 	}
-    private static object EvaluateStatment(BoundStatement stmt, FunctionSymbol fn, object[] @params){
+    private static object EvaluateStatement(BoundStatement stmt, FunctionSymbol fn, object[] @params){
 		object[] args = stmt.Args;
 		if(stmt.Name == "call"){
 			Program.EvaluateFunction((FunctionSymbol)args[0], Program.EvaluateParams((object[])args[1], fn, @params));
@@ -382,14 +382,14 @@ public static class Program{
 		};
 		if(stmt.Name == "block"){
 			for(int a = 0; a < args.Length; a = a + 1){
-				object value = Program.EvaluateStatment((BoundStatement)args[a], fn, @params);
+				object value = Program.EvaluateStatement((BoundStatement)args[a], fn, @params);
 				if(value != null){
 					return value;
 				};
 			};
 		} else if(stmt.Name == "loop"){
 			for(int b = System.Convert.ToInt32(Program.EvaluateExpression((BoundExpression)args[0], @params)), c = 0; c < b; c = c + 1){
-				object value = Program.EvaluateStatment((BoundStatement)args[1], fn, @params);
+				object value = Program.EvaluateStatement((BoundStatement)args[1], fn, @params);
 				if(value != null){
 					return value;
 				};
@@ -485,7 +485,7 @@ public static class Program{
 		};
 		BoundStatement[] bstmts = fn.BStatements;
 		for(int a = 0; a < bstmts.Length; a = a + 1){
-			object value = Program.EvaluateStatment(bstmts[a], fn, @params);
+			object value = Program.EvaluateStatement(bstmts[a], fn, @params);
 			if(value == null){
 				continue;
 			};
