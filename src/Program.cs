@@ -176,27 +176,27 @@ public static class Program{
 	}
     private static BoundStatement BindCallStatement(Statement stmt, FunctionSymbol fn){
 		object[] args = stmt.Args;
-		FunctionSymbol fname = Program.GetFunctionSymbol(((Token)args[0]).Value);
+		FunctionSymbol func = Program.GetFunctionSymbol(((Token)args[0]).Value);
 		Statement fargs = (Statement)args[1];
-		int argCount = fname.GetParamAmount();
+		int argCount = func.GetParamAmount();
 		if(fargs.Args.Length != argCount){
-			sys.sys.Print("[!] Wrong Number of Arguments! Function " + fname.Name + " expected " + System.Convert.ToString((object)argCount) + " Args but got " + System.Convert.ToString((object)fargs.Args.Length) + "!");
+			sys.sys.Print("[!] Wrong Number of Arguments! Function " + func.Name + " expected " + System.Convert.ToString((object)argCount) + " Args but got " + System.Convert.ToString((object)fargs.Args.Length) + "!");
 			System.Environment.Exit(0);
 		};
 		object[] nargs = new object[0];
 		object[] bargs = new object[0];
 		object[] sparams = fargs.Args;
-		nargs = nargs.Push((object)fname);
+		nargs = nargs.Push((object)func);
 		for(int a = 0; a < sparams.Length; a = a + 1){
 			BoundExpression param = Program.BindExpression((Expression)sparams[a], fn);
-			if(param.Type != fname.GetParam(a).Type){
-				sys.sys.Print("[!] Function " + fname.Name + " expects a " + fname.GetParam(a).Type + " as Argument Nr " + System.Convert.ToString((object)a) + ". (Got: " + param.Type + ")");
+			if(param.Type != func.GetParam(a).Type){
+				sys.sys.Print("[!] Function " + func.Name + " expects a " + func.GetParam(a).Type + " as Argument Nr " + System.Convert.ToString((object)a) + ". (Got: " + param.Type + ")");
 				System.Environment.Exit(0);
 			};
 			bargs = bargs.Push((object)param);
 		};
 		nargs = nargs.Push((object)bargs);
-		return new BoundStatement("call", nargs, fname.Type);
+		return new BoundStatement("call", nargs, func.Type);
 	}
     private static void Skip(){
 		while((Program.Cur().Type == "whitespace") | (Program.Cur().Type == "comment")){
