@@ -6,7 +6,7 @@ public static class Program{
     internal static string[] Keywords;
     internal static string Code;
     private static T[] Push<T>(this T[] arr, T item){
-		System.Array.Resize<T>(ref arr, arr.Length + 1);
+		System.Array.Resize(ref arr, arr.Length + 1);
 		arr[arr.Length - 1] = item;
 		return arr;
 	}
@@ -34,7 +34,7 @@ public static class Program{
 		string types = "";
 		Program.Skip();
 		if(Program.Cur().Type != "semicolon"){
-		    args = args.Push((object)Program.ParseExpression());
+		    args = args.Push(Program.ParseExpression());
 		    types = types + "e";
 		} else {
 		    args = args.Push(null); 
@@ -99,21 +99,21 @@ public static class Program{
 		Token func = Program.Consume("funckw");
 		object[] args = new object[0];
 		string types = "";
-		args = args.Push((object)Program.Consume("identifier"));
+		args = args.Push(Program.Consume("identifier"));
 		types = types + "t";
 		Program.Consume("openparenthesis");
 		if(Program.Cur().Type == "identifier"){
-			args = args.Push((object)Program.ParseParameters());
+			args = args.Push(Program.ParseParameters());
 			types = types + "s";
 		} else {
-			args = args.Push((object)new Statement("params", new object[0], ""));
+			args = args.Push(new Statement("params", new object[0], ""));
 			types = types + "s";
 		};
 	    Program.Consume("closeparenthesis");
         Program.Consume("colon");
-        args = args.Push((object)Program.Consume("identifier"));
+        args = args.Push(Program.Consume("identifier"));
 		types = types + "t";
-		args = args.Push((object)Program.ParseBlockStatement());
+		args = args.Push(Program.ParseBlockStatement());
 		types = types + "s";
 		return new Statement(func.Value, args, types);
 	}
@@ -180,22 +180,22 @@ public static class Program{
 		Statement fargs = (Statement)args[1];
 		int argCount = func.GetParamAmount();
 		if(fargs.Args.Length != argCount){
-			sys.sys.Print("[!] Wrong Number of Arguments! Function " + func.Name + " expected " + System.Convert.ToString((object)argCount) + " Args but got " + System.Convert.ToString((object)fargs.Args.Length) + "!");
+			sys.sys.Print("[!] Wrong Number of Arguments! Function " + func.Name + " expected " + System.Convert.ToString(argCount) + " Args but got " + System.Convert.ToString(fargs.Args.Length) + "!");
 			System.Environment.Exit(0);
 		};
 		object[] nargs = new object[0];
 		object[] bargs = new object[0];
 		object[] sparams = fargs.Args;
-		nargs = nargs.Push((object)func);
+		nargs = nargs.Push(func);
 		for(int a = 0; a < sparams.Length; a = a + 1){
 			BoundExpression param = Program.BindExpression((Expression)sparams[a], fn);
 			if(param.Type != func.GetParam(a).Type){
-				sys.sys.Print("[!] Function " + func.Name + " expects a " + func.GetParam(a).Type + " as Argument Nr " + System.Convert.ToString((object)a) + ". (Got: " + param.Type + ")");
+				sys.sys.Print("[!] Function " + func.Name + " expects a " + func.GetParam(a).Type + " as Argument Nr " + System.Convert.ToString(a) + ". (Got: " + param.Type + ")");
 				System.Environment.Exit(0);
 			};
-			bargs = bargs.Push((object)param);
+			bargs = bargs.Push(param);
 		};
-		nargs = nargs.Push((object)bargs);
+		nargs = nargs.Push(bargs);
 		return new BoundStatement("call", nargs, func.Type);
 	}
     private static void Skip(){
@@ -222,7 +222,7 @@ public static class Program{
 		object[] args = stmt.Args;
 		object[] bstmts = new object[0];
 		for(int a = 0; a < args.Length; a = a + 1){
-			bstmts = bstmts.Push((object)Program.BindStatement((Statement)args[a], fn));
+			bstmts = bstmts.Push(Program.BindStatement((Statement)args[a], fn));
 		};
 		return new BoundStatement("block", bstmts, "void");
 	}
@@ -254,7 +254,7 @@ public static class Program{
 			Program.Step(1);
 			return Program.PeekToken(-1);
 		};
-		sys.sys.Print("[!] Exprected Token " + name + " but got: " + Program.Cur().Type + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+		sys.sys.Print("[!] Exprected Token " + name + " but got: " + Program.Cur().Type + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 		System.Environment.Exit(0);
 		return null;
 	}
@@ -317,8 +317,8 @@ public static class Program{
     private static BoundStatement BindLoopStatement(Statement stmt, FunctionSymbol fn){
 		object[] bargs = new object[0];
 		object[] args = stmt.Args;
-		bargs = bargs.Push((object)Program.BindExpression((Expression)args[0], fn));
-		bargs = bargs.Push((object)Program.BindStatement((Statement)args[1], fn));
+		bargs = bargs.Push(Program.BindExpression((Expression)args[0], fn));
+		bargs = bargs.Push(Program.BindStatement((Statement)args[1], fn));
 		return new BoundStatement("loop", bargs, "void");
 	}
     private static Statement ParseParameters(){
@@ -327,16 +327,16 @@ public static class Program{
 		while(true){
 			Program.Skip();
 			if(Program.Cur().Type == "EOF"){
-				sys.sys.Print("[!] Unterminated Parenthesis!" + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+				sys.sys.Print("[!] Unterminated Parenthesis!" + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 				System.Environment.Exit(0);
 			};
 			if(Program.Cur().Type == "closeparenthesis"){
 				break;
 			};
-			args = args.Push((object)Program.Consume("identifier"));
+			args = args.Push(Program.Consume("identifier"));
 			types = types + "t";
 			Program.Consume("colon");
-			args = args.Push((object)Program.Consume("identifier"));
+			args = args.Push(Program.Consume("identifier"));
 			types = types + "t";
 			Program.Skip();
 			if(Program.Cur().Type != "closeparenthesis"){
@@ -404,13 +404,13 @@ public static class Program{
 		while(true){
 			Program.Skip();
 			if(Program.Cur().Type == "EOF"){
-				sys.sys.Print("[!] Unterminated CodeBlock!" + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+				sys.sys.Print("[!] Unterminated CodeBlock!" + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 				System.Environment.Exit(0);
 			};
 			if(Program.Cur().Type == "closebrace"){
 				break;
 			};
-			stmts = stmts.Push((object)Program.ParseStatement());
+			stmts = stmts.Push(Program.ParseStatement());
 			types = types + "s";
 		};
 		Program.Consume("closebrace");
@@ -427,7 +427,7 @@ public static class Program{
                     return;
 			    };
 				sys.sys.Print("[!] Only functions are allowed globally! Got: " + Program.Cur().Type + " [Line: " +
-				          System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+				          System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 				System.Environment.Exit(0);
 			}
 		};
@@ -441,7 +441,7 @@ public static class Program{
 			}else if (Program.Cur().Type == "loopkw"){
 			    return Program.ParseLoop();
 			};
-			sys.sys.Print("[!] Exprected Statement, got: " + Program.Cur().Type + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+			sys.sys.Print("[!] Exprected Statement, got: " + Program.Cur().Type + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 			System.Environment.Exit(0);
 			return new Statement("nil", new object[0], "");
 	}
@@ -469,10 +469,10 @@ public static class Program{
 		string types = "";
 		Program.Consume("loopkw");
 		Program.Consume("openparenthesis");
-		args = args.Push((object)Program.ParseExpression());
+		args = args.Push(Program.ParseExpression());
 		types = types + "e";
 		Program.Consume("closeparenthesis");
-		args = args.Push((object)Program.ParseBlockStatement());
+		args = args.Push(Program.ParseBlockStatement());
 		types = types + "s";
 		return new Statement("loop", args, types);
 	}
@@ -503,7 +503,7 @@ public static class Program{
 		string res = "";
 		while(Program.EOF() || Program.Current() != sys.sys.Char(34)){
 			if(Program.EOF()){
-				sys.sys.Print("[!] Unterminated string literal!" + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Pointer)) + "]");
+				sys.sys.Print("[!] Unterminated string literal!" + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Pointer)) + "]");
 				System.Environment.Exit(0);
 			};
 			res = res + Program.Current();
@@ -526,13 +526,13 @@ public static class Program{
 		while(true){
 			Program.Skip();
 			if(Program.Cur().Type == "EOF"){
-				sys.sys.Print("[!] Unterminated Parenthesis!" + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Cur().Pos)) + "]");
+				sys.sys.Print("[!] Unterminated Parenthesis!" + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Cur().Pos)) + "]");
 				System.Environment.Exit(0);
 			};
 			if(Program.Cur().Type == "closeparenthesis"){
 				break;
 			};
-			args = args.Push((object)Program.ParseExpression());
+			args = args.Push(Program.ParseExpression());
 			types = types + "e";
 			Program.Skip();
 			if(Program.Cur().Type != "closeparenthesis"){
@@ -687,7 +687,7 @@ public static class Program{
 				Program.Tokens = Program.Tokens.Push(new Token("comment", Program.LexComment(), lpos));
 				Program.Step(1);
 			} else {
-				sys.sys.Print("[!] Unkown Symbol! Got: " + Program.Current() + " [Line: " + System.Convert.ToString((object)Program.GetLineNum(Program.Pointer)) +
+				sys.sys.Print("[!] Unkown Symbol! Got: " + Program.Current() + " [Line: " + System.Convert.ToString(Program.GetLineNum(Program.Pointer)) +
 				          "]");
 				System.Environment.Exit(0);
 			}
@@ -701,17 +701,17 @@ public static class Program{
 		Program.FunctionSymbols = new FunctionSymbol[0];
 		ParameterSymbol[] @params = new ParameterSymbol[0];
 		@params = new ParameterSymbol[0];
-		@params = @params.Push<ParameterSymbol>(new ParameterSymbol("text", "string"));
+		@params = @params.Push(new ParameterSymbol("text", "string"));
 		FunctionSymbol printfunc = new FunctionSymbol("print", @params, "void", false);
-		Program.FunctionSymbols = Program.FunctionSymbols.Push<FunctionSymbol>(printfunc);
+		Program.FunctionSymbols = Program.FunctionSymbols.Push(printfunc);
 		Program.Keywords = new string[0];
-		Program.Keywords = Program.Keywords.Push<string>("func");
-		Program.Keywords = Program.Keywords.Push<string>("return");
-	    Program.Keywords = Program.Keywords.Push<string>("for");
-	    Program.Keywords = Program.Keywords.Push<string>("while");
-	    Program.Keywords = Program.Keywords.Push<string>("loop");
-	    Program.Keywords = Program.Keywords.Push<string>("true");
-        Program.Keywords = Program.Keywords.Push<string>("false");
+		Program.Keywords = Program.Keywords.Push("func");
+		Program.Keywords = Program.Keywords.Push("return");
+	    Program.Keywords = Program.Keywords.Push("for");
+	    Program.Keywords = Program.Keywords.Push("while");
+	    Program.Keywords = Program.Keywords.Push("loop");
+	    Program.Keywords = Program.Keywords.Push("true");
+        Program.Keywords = Program.Keywords.Push("false");
 		sys.sys.Print("ORKI3 Interpreter --  written in ReCT  [ (c)2021 Example Author | Example Team ]");
 		Program.Code = io.io.ReadFile("./Resources/grammer.ork");
 		Program.Lex();
@@ -774,10 +774,10 @@ public static class Program{
     private static Statement ParseCall(bool isExpression){
 		object[] args = new object[0];
 		string types = "";
-		args = args.Push((object)Program.Consume("identifier"));
+		args = args.Push(Program.Consume("identifier"));
 		types = types + "t";
 		Program.Consume("openparenthesis");
-		args = args.Push((object)Program.ParseArguments());
+		args = args.Push(Program.ParseArguments());
 		types = types + "s";
 		Program.Consume("closeparenthesis");
 		if(!isExpression){
