@@ -700,7 +700,6 @@ public static class Program{
 		Program.Statements = new Statement[0];
 		Program.FunctionSymbols = new FunctionSymbol[0];
 		ParameterSymbol[] @params = new ParameterSymbol[0];
-		@params = new ParameterSymbol[0];
 		@params = @params.Push(new ParameterSymbol("text", "string"));
 		FunctionSymbol printfunc = new FunctionSymbol("print", @params, "void", false);
 		Program.FunctionSymbols = Program.FunctionSymbols.Push(printfunc);
